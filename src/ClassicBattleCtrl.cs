@@ -117,20 +117,20 @@ public class ClassicBattleCtrl : MonoBehaviour
     {
         // Listeners are paired with removals in OnDisable so a disabled controller receives no
         // loudness or off-camera events.
-        EventCtrl.Instance.AddListener(EventCtrl.EventID.LoudBegin, this.OnEvent_PlayerLoudBegin);
-        EventCtrl.Instance.AddListener(EventCtrl.EventID.LoudEnd, this.OnEvent_PlayerLoudEnd);
+        EventCtrl.Instance.AddListener(EventName.LoudBegin, this.OnEvent_PlayerLoudBegin);
+        EventCtrl.Instance.AddListener(EventName.LoudEnd, this.OnEvent_PlayerLoudEnd);
 
-        EventCtrl.Instance.AddListener(EventCtrl.EventID.EntityRemoveOutCamera, this.OnEvent_EntityRemoveOutCamera);
+        EventCtrl.Instance.AddListener(EventName.EntityRemoveOutCamera, this.OnEvent_EntityRemoveOutCamera);
 
         MicCtrl.Instance.Use();
     }
 
     void OnDisable()
     {
-        EventCtrl.Instance.RemoveListener(EventCtrl.EventID.LoudBegin, this.OnEvent_PlayerLoudBegin);
-        EventCtrl.Instance.RemoveListener(EventCtrl.EventID.LoudEnd, this.OnEvent_PlayerLoudEnd);
+        EventCtrl.Instance.RemoveListener(EventName.LoudBegin, this.OnEvent_PlayerLoudBegin);
+        EventCtrl.Instance.RemoveListener(EventName.LoudEnd, this.OnEvent_PlayerLoudEnd);
 
-        EventCtrl.Instance.RemoveListener(EventCtrl.EventID.EntityRemoveOutCamera, this.OnEvent_EntityRemoveOutCamera);
+        EventCtrl.Instance.RemoveListener(EventName.EntityRemoveOutCamera, this.OnEvent_EntityRemoveOutCamera);
     }
 
     void Start()
