@@ -40,6 +40,57 @@ public static class SceneUtil {
 		case GameCtrl.ClassicTutorSceneName:
 			new GameObject("ClassicTutor").AddComponent<ClassicTutorCtrl>();
 			break;
+		case GameCtrl.ClassicSceneName:
+			BuildClassic();
+			break;
+		case GameCtrl.StickSceneName:
+			BuildStick();
+			break;
+		case GameCtrl.FlappySceneName:
+			BuildFlappy();
+			break;
+		case GameCtrl.GameOverSceneName:
+			BuildGameOver();
+			break;
 		}
+	}
+
+	// The art is not here: a blank placeholder sprite named after the object.
+	private static GameObject NewSprite(string name, string tag = "Untagged") {
+		var go = new GameObject(name) { tag = tag };
+		go.AddComponent<SpriteRenderer>().sprite = new Sprite { name = name };
+		return go;
+	}
+
+	private static void AddCamera(float y, Transform target) {
+		var go = new GameObject("Main Camera") { tag = "MainCamera" };
+		go.transform.position = new Vector3(0, y, -10);
+		go.AddComponent<Camera>().orthographicSize = 5;
+		go.AddComponent<CameraFollow>().target = target;
+	}
+
+	// Prefabs stay inactive, as assets outside the scene would.
+	private static PoolData Prefab(EntityType entityType, GameObject prefab, int initCount) {
+		prefab.SetActive(false);
+		return new PoolData { entityType = entityType, prefObject = prefab, initCount = initCount };
+	}
+
+	private static void AddPool(params PoolData[] poolDatas) {
+		var go = new GameObject("pool");
+		go.SetActive(false);
+		go.AddComponent<PoolCtrl>().poolDatas = poolDatas;
+		go.SetActive(true);
+	}
+
+	private static void BuildClassic() {
+	}
+
+	private static void BuildStick() {
+	}
+
+	private static void BuildFlappy() {
+	}
+
+	private static void BuildGameOver() {
 	}
 }
