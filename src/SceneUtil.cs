@@ -83,6 +83,60 @@ public static class SceneUtil {
 	}
 
 	private static void BuildClassic() {
+		var hero = NewSprite("hero");
+		var character = hero.AddComponent<CharacterCtrl>();
+		character.idleSprite = hero.GetComponent<SpriteRenderer>().sprite = new Sprite { name = "idle" };
+		character.runSprite1 = new Sprite { name = "run 1" };
+		character.runSprite2 = new Sprite { name = "run 2" };
+		character.jumpSprite = new Sprite { name = "jump" };
+		hero.AddComponent<Rigidbody2D>();
+		var heroCtrl = hero.AddComponent<ClassicHeroCtrl>();
+		heroCtrl.character = character;
+		// The bottom sits 0.93 below the hero's y, where PutHeroOnLand puts the land's top.
+		heroCtrl.bottomCollider = AddBox(hero, false, new Vector2(0.8f, 0.2f), new Vector2(0, -0.83f));
+		AddBox(hero, true, new Vector2(0.8f, 1.6f), new Vector2(0, 0.1f));
+
+		AddCamera(5, hero.transform);
+		AddPool(
+			ClassicPrefab(EntityType.ClassicLand, "classic-land", false),
+			ClassicPrefab(EntityType.ClassicSaw, "classic-saw", true, typeof(ClassicSawCtrl)),
+			ClassicPrefab(EntityType.ClassicSpike, "classic-spike", true),
+			ClassicPrefab(EntityType.ClassicBlock, "classic-block", true),
+			// Balls belong to the block patterns.
+			ClassicPrefab(EntityType.ClassicBall, "classic-block", true, typeof(ClassicBallCtrl)));
+
+		var tutorBtn = new GameObject("tutorBtn", typeof(Image));
+		var tutorText = new GameObject("tutorText", typeof(Text));
+		tutorText.GetComponent<Text>().text = "?";
+		tutorText.transform.parent = tutorBtn.transform;
+
+		var battle = new GameObject("battle");
+		var battleCtrl = battle.AddComponent<ClassicBattleCtrl>();
+		battleCtrl.hero = heroCtrl;
+		battleCtrl.scoreText = new GameObject("scoreText", typeof(Text)).GetComponent<Text>();
+		battleCtrl.contactAudioSource = battle.AddComponent<AudioSource>();
+		battleCtrl.tutorBtn = tutorBtn;
+		battleCtrl.Colors = new[] { new Color(0.9f, 0.4f, 0.3f), new Color(0.3f, 0.6f, 0.9f), new Color(0.4f, 0.8f, 0.4f) };
+	}
+
+	private static BoxCollider2D AddBox(GameObject go, bool isTrigger, Vector2 size, Vector2 offset) {
+		var box = go.AddComponent<BoxCollider2D>();
+		box.isTrigger = isTrigger;
+		box.size = size;
+		box.offset = offset;
+		return box;
+	}
+
+	// A unit-size blank sprite that the battle scales, removed once out of the camera.
+	private static PoolData ClassicPrefab(EntityType entityType, string tag, bool isTrigger, params System.Type[] ctrls) {
+		var go = NewSprite(entityType.ToString(), tag);
+		go.SetActive(false);
+		go.AddComponent<BoxCollider2D>().isTrigger = isTrigger;
+		go.AddComponent<RemoveOutCamera>();
+		foreach (var ctrl in ctrls) {
+			go.AddComponent(ctrl);
+		}
+		return Prefab(entityType, go, 10);
 	}
 
 	private static void BuildStick() {
