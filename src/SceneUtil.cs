@@ -146,5 +146,8 @@ public static class SceneUtil {
 	}
 
 	private static void BuildGameOver() {
+		var gameOver = new GameObject("GameOver").AddComponent<GameOverCtrl>();
+		gameOver.scoreText = new GameObject("scoreText", typeof(Text)).GetComponent<Text>();
+		gameOver.bestScoreText = new GameObject("bestScoreText", typeof(Text)).GetComponent<Text>();
 	}
 }

@@ -13,13 +13,16 @@ static class Play
 
     public static StringWriter Output;
 
-    public static void Boot(int seed = 1, bool keepPrefs = false)
+    public static void Boot(int seed = 1, bool keepPrefs = false, bool removeAdsBought = false)
     {
         Engine.Reset();
         if (!keepPrefs) {
             PlayerPrefs.DeleteAll();
         }
         Billing.Reset();
+        if (removeAdsBought) {
+            Billing.RecordPurchase(Purchaser.ProductId_RemoveAds);
+        }
         UnityRecorderActivity.SetAmp(0);
         UnityEngine.Random.InitState(seed);
         Output = new StringWriter();
