@@ -86,6 +86,23 @@ public static class SceneUtil {
 	}
 
 	private static void BuildStick() {
+		var hero = NewSprite("hero");
+		hero.AddComponent<Rigidbody2D>();
+		hero.AddComponent<BoxCollider2D>();
+		AddCamera(0, hero.transform);
+
+		var column = NewSprite("StickColumn");
+		column.AddComponent<StickColCtrl>();
+		column.AddComponent<RemoveOutCamera>();
+		var center = NewSprite("StickColCenter");
+		center.AddComponent<RemoveOutCamera>();
+		AddPool(Prefab(EntityType.StickColumn, column, 4),
+			Prefab(EntityType.StickColCenter, center, 4),
+			Prefab(EntityType.Stick, NewSprite("Stick"), 4));
+
+		var battle = new GameObject("StickBattle").AddComponent<StickBattleCtrl>();
+		battle.hero = hero;
+		battle.scoreText = new GameObject("scoreText").AddComponent<Text>();
 	}
 
 	private static void BuildFlappy() {
