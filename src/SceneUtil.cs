@@ -106,6 +106,18 @@ public static class SceneUtil {
 	}
 
 	private static void BuildFlappy() {
+		var hero = NewSprite("hero");
+		hero.AddComponent<Rigidbody2D>();
+		hero.AddComponent<BoxCollider2D>();
+		var heroCtrl = hero.AddComponent<FlappyHeroCtrl>();
+		AddCamera(0, hero.transform);
+
+		var land = new GameObject("land") { tag = "land" };
+		land.transform.position = new Vector3(0, -5, 0);
+		land.transform.localScale = new Vector3(20, 1, 1);
+		land.AddComponent<BoxCollider2D>();
+
+		new GameObject("FlappyBattle").AddComponent<FlappyBattleCtrl>().hero = heroCtrl;
 	}
 
 	private static void BuildGameOver() {
