@@ -140,9 +140,38 @@ public static class SceneUtil {
 	}
 
 	private static void BuildStick() {
+		var hero = NewSprite("hero");
+		hero.AddComponent<Rigidbody2D>();
+		hero.AddComponent<BoxCollider2D>();
+		AddCamera(0, hero.transform);
+
+		var column = NewSprite("StickColumn");
+		column.AddComponent<StickColCtrl>();
+		column.AddComponent<RemoveOutCamera>();
+		var center = NewSprite("StickColCenter");
+		center.AddComponent<RemoveOutCamera>();
+		AddPool(Prefab(EntityType.StickColumn, column, 4),
+			Prefab(EntityType.StickColCenter, center, 4),
+			Prefab(EntityType.Stick, NewSprite("Stick"), 4));
+
+		var battle = new GameObject("StickBattle").AddComponent<StickBattleCtrl>();
+		battle.hero = hero;
+		battle.scoreText = new GameObject("scoreText").AddComponent<Text>();
 	}
 
 	private static void BuildFlappy() {
+		var hero = NewSprite("hero");
+		hero.AddComponent<Rigidbody2D>();
+		hero.AddComponent<BoxCollider2D>();
+		var heroCtrl = hero.AddComponent<FlappyHeroCtrl>();
+		AddCamera(0, hero.transform);
+
+		var land = new GameObject("land") { tag = "land" };
+		land.transform.position = new Vector3(0, -5, 0);
+		land.transform.localScale = new Vector3(20, 1, 1);
+		land.AddComponent<BoxCollider2D>();
+
+		new GameObject("FlappyBattle").AddComponent<FlappyBattleCtrl>().hero = heroCtrl;
 	}
 
 	private static void BuildGameOver() {
