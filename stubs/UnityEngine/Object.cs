@@ -184,11 +184,6 @@ namespace UnityEngine
             return components.OfType<T>().FirstOrDefault();
         }
 
-        public T[] GetComponents<T>()
-        {
-            return components.OfType<T>().ToArray();
-        }
-
         public static GameObject Find(string name)
         {
             return Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
@@ -214,10 +209,6 @@ namespace UnityEngine
 
         public Transform transform {
             get { return gameObject.transform; }
-        }
-
-        public string tag {
-            get { return gameObject.tag; }
         }
 
         public override string name {
