@@ -113,7 +113,7 @@ public static class SceneUtil {
 		var battle = new GameObject("battle");
 		var battleCtrl = battle.AddComponent<ClassicBattleCtrl>();
 		battleCtrl.hero = heroCtrl;
-		battleCtrl.scoreText = new GameObject("scoreText", typeof(Text)).GetComponent<Text>();
+		battleCtrl.scoreText = new GameObject("scoreText").AddComponent<Text>();
 		battleCtrl.contactAudioSource = battle.AddComponent<AudioSource>();
 		battleCtrl.tutorBtn = tutorBtn;
 		battleCtrl.Colors = new[] { new Color(0.9f, 0.4f, 0.3f), new Color(0.3f, 0.6f, 0.9f), new Color(0.4f, 0.8f, 0.4f) };
@@ -130,7 +130,6 @@ public static class SceneUtil {
 	// A unit-size blank sprite that the battle scales, removed once out of the camera.
 	private static PoolData ClassicPrefab(EntityType entityType, string tag, bool isTrigger, params System.Type[] ctrls) {
 		var go = NewSprite(entityType.ToString(), tag);
-		go.SetActive(false);
 		go.AddComponent<BoxCollider2D>().isTrigger = isTrigger;
 		go.AddComponent<RemoveOutCamera>();
 		foreach (var ctrl in ctrls) {
@@ -176,7 +175,7 @@ public static class SceneUtil {
 
 	private static void BuildGameOver() {
 		var gameOver = new GameObject("GameOver").AddComponent<GameOverCtrl>();
-		gameOver.scoreText = new GameObject("scoreText", typeof(Text)).GetComponent<Text>();
-		gameOver.bestScoreText = new GameObject("bestScoreText", typeof(Text)).GetComponent<Text>();
+		gameOver.scoreText = new GameObject("scoreText").AddComponent<Text>();
+		gameOver.bestScoreText = new GameObject("bestScoreText").AddComponent<Text>();
 	}
 }
