@@ -465,9 +465,10 @@ public class ClassicBattleCtrl : MonoBehaviour
         {
             // 破壞
             contactAudioSource.Play();
-            hero.GetComponent<Rigidbody2D>().AddTorque(-8f, ForceMode2D.Force);
 
+            // After GameOver, which makes the body dynamic; a kinematic body ignores torque.
             GameOver();
+            hero.GetComponent<Rigidbody2D>().AddTorque(-8f, ForceMode2D.Force);
         }
     }
 

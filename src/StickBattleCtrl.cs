@@ -189,9 +189,11 @@ public class StickBattleCtrl : MonoBehaviour
             }
 
             // Keeps BeginWidth plus gap plus width within one screen; e.g. width 5.625, w 3 and
-            // gap 8 clamp gap to 0.625.
+            // gap 8 clamp gap to 0.625. A column wider than the room left narrows to it, so the
+            // gap never turns negative.
             if (BeginWidth + gap + w > worldWidth)
             {
+                w = Mathf.Min(w, worldWidth - BeginWidth);
                 gap = worldWidth - w - BeginWidth;
             }
 
@@ -248,7 +250,8 @@ public class StickBattleCtrl : MonoBehaviour
         {
             OnPlayerActingBegin();
         }
-        else if(Input.GetMouseButtonUp(0))
+        // Not else: a quick tap can press and release in the same frame.
+        if(Input.GetMouseButtonUp(0))
         {
             OnPlayerActingEnd();
         }

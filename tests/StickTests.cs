@@ -60,6 +60,19 @@ public class StickTests
     }
 
     [Fact]
+    public void OnAPortraitScreenAWideSecondColumnNarrowsRatherThanOverlapTheFirst()
+    {
+        Play.Boot(3);
+        UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) => Camera.main.aspect = 0.5625f;
+        GameCtrl.Instance.Play(GameCtrl.StickSceneName);
+        Play.Seconds(0.3f);
+        var columns = Columns();
+        float firstRight = columns[0].transform.position.x + columns[0].width / 2;
+        Assert.True(columns[1].transform.position.x - columns[1].width / 2 >= firstRight - 1e-4f);
+        Assert.Equal(5.625f - 2, columns[1].transform.position.x + columns[1].width / 2 - firstRight, 4);
+    }
+
+    [Fact]
     public void LoudVoiceGrowsTheStickFromTheColumnTopAndQuietLaysItFlatRight()
     {
         Start();
@@ -76,6 +89,18 @@ public class StickTests
         Play.Seconds(0.3f);
         Assert.Equal(-90, stick.rotation.eulerAngles.z, 4);
         Assert.Equal(column.position.x + column.localScale.x / 2 + stick.localScale.y / 2, stick.position.x, 4);
+    }
+
+    [Fact]
+    public void APressAndReleaseInOneFrameDropsAShortStick()
+    {
+        Start();
+        Input.Press();
+        Input.Release();
+        Play.Seconds(0.5f);
+        Assert.True(Sticks().Single().localScale.y < 1.5f);
+        Play.Seconds(1.5f);
+        Assert.Equal("GameOver", Play.Scene);
     }
 
     [Fact]
