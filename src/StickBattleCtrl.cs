@@ -36,11 +36,11 @@ public class StickBattleCtrl : MonoBehaviour
     /// <summary>
     /// Sizes are in world units; column widths and gaps are drawn as whole multiples of StickWidth.
     /// </summary>
-    const float ColCenterWidth = 2e-1F;
-    const float HeroWidth = 1F;
-    const float HeroHeight = 1F;
-    const float StickWidth = 1e-1F;
-    const float HeroGap = 2e-1F;
+    const float ColCenterWidth = 0.2f;
+    const float HeroWidth = 1f;
+    const float HeroHeight = 1f;
+    const float StickWidth = 0.1f;
+    const float HeroGap = 0.2f;
     const float ColHeight = 5.9f;
     const float BeginWidth = 2f;
     const float HeroMoveSpeed = 15f;
@@ -203,8 +203,8 @@ public class StickBattleCtrl : MonoBehaviour
 
         targetCol = PoolCtrl.Instance.GetObject(EntityType.StickColumn).GetComponent<StickColCtrl>();
         targetCol.width = w;
-        // 2.95 is half of ColHeight, so the column bottom meets the bottom of the starting view.
-        targetCol.transform.position = new Vector3(x, -worldHeight / 2 + 2.95f, 0);
+        // The column bottom meets the bottom of the starting view.
+        targetCol.transform.position = new Vector3(x, -worldHeight / 2 + ColHeight / 2, 0);
         targetCol.transform.localScale = new Vector3(w, ColHeight, 1);
 
         GameObject go = PoolCtrl.Instance.GetObject(EntityType.StickColCenter);
@@ -334,7 +334,7 @@ public class StickBattleCtrl : MonoBehaviour
         {
             // The hero is handed to physics so it falls and spins.
             hero.GetComponent<Rigidbody2D>().isKinematic = false;
-            hero.GetComponent<Rigidbody2D>().AddTorque(-2F, ForceMode2D.Impulse);
+            hero.GetComponent<Rigidbody2D>().AddTorque(-2f, ForceMode2D.Impulse);
             //这里要特殊处理下棍子，棍子延着棒子脱离方向转，转一个值较小的角度
             if (stickTop.x < targetColLeft)
             {
