@@ -328,8 +328,6 @@ public class ClassicBattleCtrl : MonoBehaviour
                 // put on land?
                 if (MathUtil.CheckLineSegmentIntersection(preBottomRightPoint, curBottomRightPoint, leftPoint, rightPoint))
                 {
-                    var interPoint = MathUtil.GetLineIntersectionPoint(preBottomRightPoint, curBottomRightPoint, leftPoint, rightPoint);
-
                     // Crossing the top edge while moving down lands the hero; crossing a new
                     // land's top edge while moving up ends the round.
                     if (lands[i] == runningLand && preBottomRightPoint.y > curBottomRightPoint.y)
@@ -354,8 +352,6 @@ public class ClassicBattleCtrl : MonoBehaviour
                 }
                 else if (MathUtil.CheckLineSegmentIntersection(preBottomLeftPoint, curBottomLeftPoint, leftPoint, rightPoint))
                 {
-                    var interPoint = MathUtil.GetLineIntersectionPoint(preBottomLeftPoint, curBottomLeftPoint, leftPoint, rightPoint);
-
                     if (lands[i] == runningLand && preBottomLeftPoint.y > curBottomLeftPoint.y)
                     {
                         // 同一塊地面上

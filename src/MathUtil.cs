@@ -28,14 +28,6 @@ public static class MathUtil {
 		return t >= 0 && t <= 1 && u >= 0 && u <= 1;
 	}
 
-	/// <summary>
-	/// Where the line through p1, p2 meets the line through q1, q2.
-	/// </summary>
-	public static Vector3 GetLineIntersectionPoint(Vector3 p1, Vector3 p2, Vector3 q1, Vector3 q2) {
-		float t = Cross(q1 - p1, q2 - q1) / Cross(p2 - p1, q2 - q1);
-		return p1 + (p2 - p1) * t;
-	}
-
 	private static float Cross(Vector3 a, Vector3 b) {
 		return a.x * b.y - a.y * b.x;
 	}

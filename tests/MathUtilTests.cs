@@ -24,14 +24,6 @@ public class MathUtilTests
     }
 
     [Fact]
-    public void IntersectionPointLiesOnBothLines()
-    {
-        var p = MathUtil.GetLineIntersectionPoint(new Vector3(1, 4, 0), new Vector3(3, 0, 0), LandLeft, LandRight);
-        Assert.Equal(2, p.x, 4);
-        Assert.Equal(2, p.y, 4);
-    }
-
-    [Fact]
     public void SwapExchangesValues()
     {
         var a = Vector3.up;
