@@ -545,34 +545,34 @@ public class ClassicBattleCtrl : MonoBehaviour
             list.Add(Pattern.Mix);
         }
 
-        Pattern pattern2 = MathUtil.GetRandomItem(list);
+        Pattern pattern = MathUtil.GetRandomItem(list);
         ChangeColor();
 
-        if (pattern2 == Pattern.Begin)
+        if (pattern == Pattern.Begin)
         {
             AddPattern_Begin();
         }
-        else if (pattern2 == Pattern.Land)
+        else if (pattern == Pattern.Land)
         {
             AddPattern_Land(UnityEngine.Random.Range(1, 4), false, false);
         }
-        else if (pattern2 == Pattern.SpikeDown)
+        else if (pattern == Pattern.SpikeDown)
         {
             AddPattern_LandSpikeDown();
         }
-        else if (pattern2 == Pattern.SpikeUp)
+        else if (pattern == Pattern.SpikeUp)
         {
             AddPattern_LandSpikeUp();
         }
-        else if (pattern2 == Pattern.Saw)
+        else if (pattern == Pattern.Saw)
         {
             AddPattern_Saw();
         }
-        else if (pattern2 == Pattern.Block)
+        else if (pattern == Pattern.Block)
         {
             AddPattern_Block();
         }
-        else if (pattern2 == Pattern.Mix)
+        else if (pattern == Pattern.Mix)
         {
             AddPattern_LandMix();
         }
@@ -671,7 +671,7 @@ public class ClassicBattleCtrl : MonoBehaviour
             spike.transform.rotation = Quaternion.identity;
             // Centers each 0.6 spike on its slot (half size 0.3) and sinks it 0.02 into the land
             // so no gap shows.
-            spike.transform.position = new Vector3(beginX + 0.3f + i * SpikeSize, landHeight + 0.3f - 0.02f, 0);
+            spike.transform.position = new Vector3(beginX + SpikeSize / 2 + i * SpikeSize, landHeight + SpikeSize / 2 - 0.02f, 0);
             spike.GetComponent<SpriteRenderer>().color = GetColor();
         }
     }
@@ -680,7 +680,7 @@ public class ClassicBattleCtrl : MonoBehaviour
     {
         GameObject ball = PoolCtrl.Instance.GetObject(EntityType.ClassicBall);
 
-        Vector3 endPos = new Vector3(x, landHeight + 0.4f, 0);
+        Vector3 endPos = new Vector3(x, landHeight + BallSize / 2, 0);
         // Balls drop from 4 units above their rest point in the basic pool and 3 otherwise, giving
         // new players more warning.
         Vector3 fromPos = endPos + Vector3.up * (IsBasicPattern()? 4 : 3);
@@ -759,8 +759,8 @@ public class ClassicBattleCtrl : MonoBehaviour
             }
             else
             {
-                AddBall(x + counterX + 0.4f, endY);
-                counterX += 0.8f;
+                AddBall(x + counterX + BallSize / 2, endY);
+                counterX += BallSize;
                 if (i + 1 < sequence.Count && sequence[i + 1] == 1)
                 {
                     counterX += 0;
@@ -920,7 +920,7 @@ public class ClassicBattleCtrl : MonoBehaviour
             spike.transform.localScale = new Vector3(SpikeSize, SpikeSize, 1);
             // Rotated 180 degrees so spikes hang from the block's underside, sinking 0.02 into it.
             spike.transform.rotation = Quaternion.Euler(0, 0, 180);
-            spike.transform.position = new Vector3(startX + marginLeft + 0.3f + i * SpikeSize, worldHeight - blockUpLandHeight - 0.3f + 0.02f, 0);
+            spike.transform.position = new Vector3(startX + marginLeft + SpikeSize / 2 + i * SpikeSize, worldHeight - blockUpLandHeight - SpikeSize / 2 + 0.02f, 0);
             spike.GetComponent<SpriteRenderer>().color = GetColor();
         }
     }
@@ -946,7 +946,7 @@ public class ClassicBattleCtrl : MonoBehaviour
             }
 
             // The 0.4 offset centers the 0.8 ball within the slot that ends at counterX.
-            AddBall(x + counterX - 0.4f, floorY);
+            AddBall(x + counterX - BallSize / 2, floorY);
         }
 
         counterX += IsBasicPattern() ? UnityEngine.Random.Range(20, 30) * 0.1f : UnityEngine.Random.Range(15, 30) * 0.1f;
@@ -973,11 +973,10 @@ public class ClassicBattleCtrl : MonoBehaviour
     void AddSaw(float beginX, float endX, float landHeight)
     {
         GameObject saw = PoolCtrl.Instance.GetObject(EntityType.ClassicSaw);
-        float size = SawSize;
-        saw.transform.localScale = new Vector3(size, size, 1);
+        saw.transform.localScale = new Vector3(SawSize, SawSize, 1);
         // Saw travels between the two ends of the span, kept a half size in from each end and
         // resting 0.02 into the land.
-        saw.GetComponent<ClassicSawCtrl>().StartAnimate(new Vector3(beginX + size / 2f, landHeight + size / 2f - 0.02f, 0), new Vector3(endX - size / 2f, landHeight + size / 2f - 0.02f, 0));
+        saw.GetComponent<ClassicSawCtrl>().StartAnimate(new Vector3(beginX + SawSize / 2f, landHeight + SawSize / 2f - 0.02f, 0), new Vector3(endX - SawSize / 2f, landHeight + SawSize / 2f - 0.02f, 0));
         saw.GetComponent<SpriteRenderer>().color = GetColor();
     }
 
@@ -1005,9 +1004,6 @@ public class ClassicBattleCtrl : MonoBehaviour
 
     #endregion
 
-    public ClassicBattleCtrl()
-    {
-    }
     #region UI 事件
 
     public void OnTouchBtn_Tutor()
