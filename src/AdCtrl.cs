@@ -102,11 +102,9 @@ public class AdCtrl : MonoBehaviour {
 	}
 
 	private AdRequest CreateAdRequest() {
-		AdRequest request = new AdRequest
+		return new AdRequest
 			.Builder()
 			.Build();
-
-		return request;
 	}
 
 	private void LoadBanner() {
@@ -172,7 +170,7 @@ public class AdCtrl : MonoBehaviour {
 		LoadInterstitial();
 	}
 
-	public bool IsRewardedVideoAvaiable() {
+	public bool IsRewardedVideoAvailable() {
 		return false;
 	}
 	public static void ShowRewardVideo() {

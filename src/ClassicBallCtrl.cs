@@ -7,10 +7,10 @@ public class ClassicBallCtrl : MonoBehaviour
 
 	public void StartAnimate (Vector3 fromPos, Vector3 toPos)
 	{
-		StartCoroutine (CoroutineAniamte (fromPos, toPos));
+		StartCoroutine (CoroutineAnimate (fromPos, toPos));
 	}
 
-	private IEnumerator CoroutineAniamte (Vector3 fromPos, Vector3 toPos)
+	private IEnumerator CoroutineAnimate (Vector3 fromPos, Vector3 toPos)
 	{
 		// A random start phase keeps balls sharing this duration out of step.
 		float t = Random.Range (0.0f, Duration);
