@@ -74,7 +74,7 @@ public class GameCtrl : MonoBehaviour
 		CurrentPlayScene = sceneName;
 		PlayerPrefs.SetInt (KeyPlayCounter, GetPlayCounter () + 1);
 
-		ActionUtil.RunAction (this, 0.15f, delegate() {
+		ActionUtil.RunAction (this, Fader.Duration, delegate() {
 			micSensor.gameObject.SetActive (true);
 		});
 
@@ -106,7 +106,7 @@ public class GameCtrl : MonoBehaviour
 		// never once rated; the counter is bumped in Play, so this round already counts.
 		if (!SocialUtil.IsRated () && GetPlayCounter () > 0 && GetPlayCounter () % 10 == 0) {
 			IsAskingRate = true;
-			ActionUtil.RunAction (this, 0.15f, delegate() {
+			ActionUtil.RunAction (this, Fader.Duration, delegate() {
 				menuRate.SetActive (true);
 			});
 		} else {
@@ -130,7 +130,7 @@ public class GameCtrl : MonoBehaviour
 
 		// showAds is captured by the delayed delegate, so the ad opens after the 0.15 s fade has
 		// swapped scenes.
-		ActionUtil.RunAction (this, 0.15f, delegate() {
+		ActionUtil.RunAction (this, Fader.Duration, delegate() {
 			if (showAds) {
 				AdCtrl.Instance.ShowInterstitial ();
 			}
@@ -143,7 +143,7 @@ public class GameCtrl : MonoBehaviour
 
 		// The scene loads after the same 0.15 s delay as the fade-in, so the switch happens behind
 		// the fader.
-		ActionUtil.RunAction (this, 0.15f, delegate() {
+		ActionUtil.RunAction (this, Fader.Duration, delegate() {
 			fader.FadeOut ();
 			SceneManager.LoadScene (sceneName);
 		});

@@ -39,7 +39,7 @@ public class MicCtrl : MonoBehaviour {
 
 		// Maps the slider onto a factor starting at 0.9 when the value is 0.1, rising by 0.1 per
 		// 0.9 of slider. The default 1.3 gives about 1.033.
-		float sensorRate = ((micSensor.value - 0.1f) / (1f - MinSensorValue)) * (1f - 0.9f) + 0.9f;
+		float sensorRate = ((micSensor.value - MinSensorValue) / (1f - MinSensorValue)) * (1f - 0.9f) + 0.9f;
 		Amp = GetAmp() * sensorRate;
 
 
@@ -75,7 +75,7 @@ public class MicCtrl : MonoBehaviour {
 
 	private float GetAmp() {
 		if (micPluginClass != null) {
-			return (float) micPluginClass.CallStatic<float>("GetAmp");
+			return micPluginClass.CallStatic<float>("GetAmp");
 		}
 
 		// not support amp
