@@ -716,7 +716,6 @@ public class ClassicBattleCtrl : MonoBehaviour
         // land top.
         float endY = Mathf.Min(UnityEngine.Random.Range(20, 45) * 0.1f, y + 2.5f);
         endY = Mathf.Max(endY, y - 1.3f);
-        bool hasLand = false;
 
         List<int> sequence = new List<int>() { 1, 2, 3 };
         sequence = MathUtil.GetShuffle(sequence);
